@@ -1,5 +1,6 @@
 #pragma checksum "/Users/galnefen/Documents/Repos/Orders-1/src/AlvaLix/Views/Order/_OrderForm.cshtml" "{ff1816ec-aa5e-4d10-87f7-6f4963833460}" "4c4cc109573f3015f5a043598ef000f459acbafa"
 #pragma warning disable 1591
+[assembly: global::Microsoft.AspNetCore.Razor.Hosting.RazorCompiledItemAttribute(typeof(AspNetCore.Views_Order__OrderForm), @"mvc.1.0.view", @"/Views/Order/_OrderForm.cshtml")]
 
 namespace AspNetCore
 {

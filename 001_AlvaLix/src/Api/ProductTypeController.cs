@@ -52,7 +52,7 @@ namespace AlvaLix.Api {
             // products sorted by name.
             return _context.ProductType.Include(x => x.Products).OrderBy(x => x.Name).Select(x => new ProductType() {
                 Id = x.Id,
-                Products = x.Products.OrderBy(p => p.Name),
+                Products = x.Products.OrderBy(p => p.Name).ToList(),
                 Name = x.Name,
                 Status = x.Status
             }).ToList();

@@ -26,7 +26,7 @@ namespace AlvaLix.Repositories
             // has already been closed.
             var openedBox = GetOpenedBox().Date.ToString("MM/yyyy");
 
-            return await (from o in _context.Order
+            return (await (from o in _context.Order
                     where o.EndDateTime.HasValue && o.EndDateTime.Value >= @from && o.EndDateTime.Value <= to
                     select new InputDto
                     {
@@ -42,8 +42,8 @@ namespace AlvaLix.Repositories
                         Description = o.Name,
                         DateForDTP = string.Empty,
                         ReadOnly = true
-                    })
-                .Union(_context.ExtraInput.Where(x => x.Date >= from && x.Date <= to)
+                    }).ToListAsync())
+                .Union(await _context.ExtraInput.Where(x => x.Date >= from && x.Date <= to)
                     .Select(x => new InputDto
                     {
                         Id = x.Id,
@@ -56,11 +56,11 @@ namespace AlvaLix.Repositories
                         Description = x.Description,
                         DateForDTP = x.Date.ToString("yyyy-MM-dd"),
                         ReadOnly = x.Date.ToString("MM/yyyy") != openedBox
-                    }))
+                    }).ToListAsync())
                 .OrderBy(x => x.DateTime.Date)
                 .ThenBy(x => x.Position)
                 .ThenBy(x => x.DateTime)
-                .ToListAsync();
+                .ToList();
         }
 
         /// <summary>
@@ -217,6 +217,7 @@ namespace AlvaLix.Repositories
             return _context.ProductType
                 .Include(x => x.Products)
                 .Where(x => x.Status == Status.Active)
+                .AsEnumerable()
                 .Select(pt => new OrderProductListDto(pt.Name, pt.Products
                     .Where(x => x.Status == Status.Active)
                     .Select(x => new ProductDto(x.Id, x.Name))
@@ -328,11 +329,11 @@ namespace AlvaLix.Repositories
                 DateTime.DaysInMonth(openedBox.Date.Year, openedBox.Date.Month));
             // Nets the open box's month as extra inputs plus order takings minus expenses. For
             // example, 100 + 500 - 200 gives 400.
-            var amount = _context.ExtraInput.Where(x => x.Date.ToString("MM/yyyy") == closedDate.Date.ToString("MM/yyyy"))
+            var amount = _context.ExtraInput.AsNoTracking().AsEnumerable().Where(x => x.Date.ToString("MM/yyyy") == closedDate.Date.ToString("MM/yyyy"))
                              .Sum(x => x.Amount)
-                         + _context.Order.Where(x => x.EndDateTime.HasValue && x.EndDateTime.Value.Date.ToString("MM/yyyy") == closedDate.Date.ToString("MM/yyyy"))
+                         + _context.Order.AsNoTracking().AsEnumerable().Where(x => x.EndDateTime.HasValue && x.EndDateTime.Value.Date.ToString("MM/yyyy") == closedDate.Date.ToString("MM/yyyy"))
                              .Sum(x => x.AmountCharged)
-                         - _context.Expense.Where(x => x.Date.ToString("MM/yyyy") == closedDate.Date.ToString("MM/yyyy"))
+                         - _context.Expense.AsNoTracking().AsEnumerable().Where(x => x.Date.ToString("MM/yyyy") == closedDate.Date.ToString("MM/yyyy"))
                              .Sum(x => x.Amount);
             // This entry, dated the month's last day, takes the net back out, so the closed month
             // sums to zero. The returned amount is carried into the next month by OpenBox.
