@@ -49,7 +49,6 @@ namespace AlvaLix.Tests
                 var product = new Product { Name = name, Price = price, ProductType = type };
                 context.Product.Add(product);
                 context.SaveChanges();
-                product.ProductType = null;
                 return product;
             }
         }

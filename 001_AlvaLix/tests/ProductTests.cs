@@ -43,7 +43,6 @@ namespace AlvaLix.Tests
             Assert.Equal(new[] { 120.0, 220.0 }, preview.Select(x => x.Price));
             Assert.Equal(105, _db.Context().Product.Find(agua.Id).Price);
 
-            preview.ForEach(x => x.ProductType = null);
             Products().SaveMany(preview);
             Assert.Equal(new[] { 120.0, 220.0 }, _db.Context().Product.OrderBy(x => x.Id).Select(x => x.Price));
         }
