@@ -104,20 +104,20 @@ using Microsoft.AspNetCore.Mvc.TagHelpers;
         /// </summary>
         public override async Task ExecuteAsync()
         {
-            // Opens a literal span at offset 0 that is 3306 characters long, which covers the
+            // Opens a literal span at offset 0 that is 3305 characters long, which covers the
             // whole view as one block. EndContext below must close it.
-            BeginContext(0, 3306, true);
+            BeginContext(0, 3305, true);
             // The markup is one string split over four calls at arbitrary points, such as inside
             // id= or product.id. The pieces only form valid HTML when written in this order with
             // nothing between them. The boardSelected !== null test must come first so Vue never
-            // reads .order of null. The loose == null also treats an undefined order as no order.
+            // reads .order of null. The loose == and != null also treat an undefined order as no order.
             WriteLiteral(
 @"<div class=""modal"" id=""orderFormModal"" tabindex=""-1"" role=""dialog"" aria-labelledby=""orderFormModalLabel"" aria-hidden=""true"">
     <div class=""modal-dialog modal-lg"" role=""document"">
         <div class=""modal-content"">
             <div class=""modal-header"">
                 <h5 class=""modal-title"" v-if=""boardSelected !== null && boardSelected.order == null"" id=""orderFormModalLabel"">Orden Mesa {{boardSelected.identification}}</h5>
-                <h5 class=""modal-title"" v-if=""boardSelected !== null && boardSelected.order !== null"" id=""orderFormModalLabel"">{{boardSelected.order.name}}</h5>
+                <h5 class=""modal-title"" v-if=""boardSelected !== null && boardSelected.order != null"" id=""orderFormModalLabel"">{{boardSelected.order.name}}</h5>
                 <button type=""button"" class=""close"" data-dismiss=""modal"" aria-label=""Close"">
                     <span aria-hidden=""true"">&times;</span>
                 </button>

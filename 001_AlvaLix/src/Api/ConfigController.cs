@@ -41,6 +41,7 @@ namespace AlvaLix.Api
         public ActionResult DeletePlaceImage(int id)
         {
             var image = _context.PlaceImage.Find(id);
+            if (image == null) return NotFound();
 
             // Rejecting the selected image keeps at least one picture marked as selected;
             // GetPlaceImage falls back to a default file name only when none is.

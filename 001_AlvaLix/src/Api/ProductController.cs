@@ -28,8 +28,10 @@ namespace AlvaLix.Api {
         [HttpGet("{id}")]
         public ActionResult<Product> Get(int id) {
             // Find checks the context's tracked entities before querying the database; a missing
-            // id throws, so the caller gets a server error instead of a 404.
-            return _context.Product.Find(id) ?? throw new Exception("El producto no existe");
+            // id answers 404.
+            var product = _context.Product.Find(id);
+            if (product == null) return NotFound("El producto no existe");
+            return product;
         }
 
         [Route("Save")]

@@ -132,7 +132,7 @@ namespace AlvaLix.Repositories
             foreach (var product in order.Products)
             {
                 // Units are added as a delta, so a negative value lowers the count. The line is
-                // dropped once it reaches zero or below.
+                // dropped once it reaches zero or below, and a new line needs units above zero.
                 var op = board.Order.OrderProducts.FirstOrDefault(x => x.ProductId == product.Id);
 
                 if (op != null)
@@ -140,7 +140,7 @@ namespace AlvaLix.Repositories
                     op.Units += product.Units;
                     if (op.Units <= 0) board.Order.OrderProducts.Remove(op);
                 }
-                else
+                else if (product.Units > 0)
                 {
                     board.Order.OrderProducts.Add(new OrderProduct(board.Order.Id, product.Id, product.Units));
                 }
