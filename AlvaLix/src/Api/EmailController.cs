@@ -30,18 +30,18 @@ namespace AlvaLix.Api
         }
 
         [HttpPost("SaveEmail")]
-        public ActionResult<List<Email>> SaveEmail(Email Email)
+        public ActionResult<List<Email>> SaveEmail(Email email)
         {
             // The comparison ignores case, so the signed-in user's own address is refused in any
             // casing.
-            if (Email.EmailAddress.ToUpper() == User.Identity.Name.ToUpper())
+            if (email.EmailAddress.ToUpper() == User.Identity.Name.ToUpper())
             {
                 return BadRequest("No es necesario añadir su propio email.");
             }
 
             try
             {
-                _SaveEmail(Email);
+                _SaveEmail(email);
             }
             catch (Exception)
             {
@@ -80,16 +80,16 @@ namespace AlvaLix.Api
                 .ToList();
         }
 
-        private void _SaveEmail(Email Email)
+        private void _SaveEmail(Email email)
         {
             // Id 0 inserts a new address; any other Id overwrites the stored row.
-            if (Email.Id == 0)
+            if (email.Id == 0)
             {
-                _context.Entry(Email).State = Microsoft.EntityFrameworkCore.EntityState.Added;
+                _context.Entry(email).State = Microsoft.EntityFrameworkCore.EntityState.Added;
             }
             else
             {
-                _context.Entry(Email).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
+                _context.Entry(email).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
             }
 
             _context.SaveChanges();
