@@ -22,9 +22,9 @@ namespace AlvaLix.Models.Entities
         /// <summary>
         /// PBKDF2 with SHA-256 gives a 32-byte key from the salt and iteration count.
         /// </summary>
-        private static byte[] DeriveKey(string planePass, byte[] salt, int iterations)
+        private static byte[] DeriveKey(string plainPass, byte[] salt, int iterations)
         {
-            using (var kdf = new Rfc2898DeriveBytes(planePass, salt, iterations, HashAlgorithmName.SHA256))
+            using (var kdf = new Rfc2898DeriveBytes(plainPass, salt, iterations, HashAlgorithmName.SHA256))
                 return kdf.GetBytes(KeySize);
         }
 
@@ -40,19 +40,19 @@ namespace AlvaLix.Models.Entities
         /// <summary>
         /// A fresh 16-byte random salt each call, so equal passwords give different stored strings.
         /// </summary>
-        public void SetHash(string planePass)
+        public void SetHash(string plainPass)
         {
             byte[] salt = new byte[SaltSize];
             using (var rng = RandomNumberGenerator.Create())
                 rng.GetBytes(salt);
-            byte[] key = DeriveKey(planePass, salt, Iterations);
+            byte[] key = DeriveKey(plainPass, salt, Iterations);
             PasswordHash = Iterations + "." + Convert.ToBase64String(salt) + "." + Convert.ToBase64String(key);
         }
 
         /// <summary>
         /// Null stored hash never matches.
         /// </summary>
-        public bool HashesAreEqual(string planePass)
+        public bool HashesAreEqual(string plainPass)
         {
             if (PasswordHash == null)
                 return false;
@@ -77,13 +77,13 @@ namespace AlvaLix.Models.Entities
                 {
                     return false;
                 }
-                byte[] actual = DeriveKey(planePass, salt, iterations);
+                byte[] actual = DeriveKey(plainPass, salt, iterations);
                 // Fixed-time comparison avoids timing that depends on how many bytes match.
                 return actual.Length == expected.Length && CryptographicOperations.FixedTimeEquals(actual, expected);
             }
             // Anything else is compared as uppercase hex of SHA-256.
             StringBuilder sb = new StringBuilder();
-            foreach (byte b in GetHash(planePass))
+            foreach (byte b in GetHash(plainPass))
                 sb.Append(b.ToString("X2"));
             return PasswordHash == sb.ToString();
         }
